@@ -145,6 +145,7 @@ namespace SupportTool
             this.MaximizeBox = false;
             this.MinimizeBox = false;
             this.Name = "frmSupportTool";
+            this.FormClosed += new System.Windows.Forms.FormClosedEventHandler(this.frmSupportTool_FormClosed);
             this.Load += new System.EventHandler(this.Form1_Load);
             this.ResumeLayout(false);
             this.PerformLayout();

@@ -38,8 +38,7 @@ namespace System.Management
                 new PropertyData("Caption", Environment.OSVersion.VersionString),
                 new PropertyData("Version", Environment.OSVersion.Version.ToString()),
                 new PropertyData("CSName", Environment.MachineName),
-                new PropertyData("OSArchitecture", Environment.Is64BitOperatingSystem ? "64-bit" : "32-bit"),
-                new PropertyData("SystemDirectory", Environment.SystemDirectory)) },
+                new PropertyData("OSArchitecture", Environment.Is64BitOperatingSystem ? "64-bit" : "32-bit")) },
             { "Win32_ComputerSystem", () => new ManagementObject(
                 new PropertyData("Name", Environment.MachineName),
                 new PropertyData("Domain", Environment.UserDomainName),
