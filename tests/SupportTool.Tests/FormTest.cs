@@ -16,12 +16,11 @@ namespace SupportTool.Tests
     {
         protected frmSupportTool _form;
 
-        protected frmSupportTool ShowForm()
+        protected void ShowForm()
         {
             _form = new frmSupportTool();
             _form.Show();
             Application.DoEvents();
-            return _form;
         }
 
         protected T Find<T>(string name) where T : Control
