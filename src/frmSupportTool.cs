@@ -200,6 +200,7 @@ namespace SupportTool
             {
                 if (e.Error != null)
                 {
+                    UpdateErrorText(e.Error.Message);
                 }
             }
             bGather.Enabled = true;
@@ -252,7 +253,7 @@ namespace SupportTool
             }
             catch (ArgumentException)
             {
-
+                UpdateError(_strPrinterConnectionErrorMessage);
             }
             catch (WebException )
             {
@@ -260,6 +261,11 @@ namespace SupportTool
             }
             catch (FileNotFoundException )
             {
+                UpdateError(_strFileNotFoundErrorMessage);
+            }
+            finally
+            {
+                File.Delete(temp);
             }
 
             // Runs after every path above, caught errors included, so the bar always ends at 100
@@ -412,10 +418,14 @@ namespace SupportTool
                     IncrementProgress(3);
 
                 }//while
-                file.Close();
             }//try
             catch (FileNotFoundException)
             {
+            }
+            finally
+            {
+                if (file != null)
+                    file.Close();
             }
         }
 

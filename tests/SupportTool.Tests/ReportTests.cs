@@ -42,8 +42,10 @@ namespace SupportTool.Tests
         {
             ShowForm();
             WaitForUsb2http();
+            string[] temps = Directory.GetFiles(Path.GetTempPath());
             ViewInfo();
 
+            Assert.Empty(Directory.GetFiles(Path.GetTempPath()).Except(temps));
             string report = Find<TextBox>("tbDisplayInfo").Text;
             string log = File.ReadAllText(Path.Combine("usb", "USB001", "eventlog.html"));
             Assert.StartsWith(File.ReadAllText(Path.Combine("..", "Contact-Info", "ContactInfo.xml")) + NL + NL + "---- Computer Information ----", report);
@@ -92,6 +94,30 @@ namespace SupportTool.Tests
 
             Assert.Equal("The printer could not be reached. Check that it is on and connected, then try again.", Find<RichTextBox>("rtbPrinterInfo").Text);
             AssertButtonsEnabled();
+        }
+
+        [Fact]
+        public void ViewInfo_WithABadEventLogSetting_ShowsTheError()
+        {
+            string settings = File.ReadAllText("SupportTool.xml");
+            try
+            {
+                foreach (string url in new[] { "", "http://127.0.0.1:8080/{0/eventlog.html" })
+                {
+                    File.WriteAllText("SupportTool.xml", settings.Replace("http://127.0.0.1:8080/{0}/eventlog.html", url));
+                    ShowForm();
+                    ViewInfo();
+
+                    string error = url == "" ? "The printer could not be reached. Check that it is on and connected, then try again." : Assert.Throws<FormatException>(() => string.Format(url, "USB001")).Message;
+                    Assert.Equal(error, Find<RichTextBox>("rtbPrinterInfo").Text);
+                    AssertButtonsEnabled();
+                    _form.Close();
+                }
+            }
+            finally
+            {
+                File.WriteAllText("SupportTool.xml", settings);
+            }
         }
 
         [Fact]
