@@ -508,11 +508,13 @@ namespace SupportTool
             catch (ArgumentException)
             {
             }
-            catch (System.IO.IOException)
+            catch (System.IO.IOException ex)
             {
+                MessageBox.Show(ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
-            catch (System.UnauthorizedAccessException)
+            catch (System.UnauthorizedAccessException ex)
             {
+                MessageBox.Show(ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
             catch (System.NotSupportedException)
             {

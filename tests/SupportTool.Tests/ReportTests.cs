@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -138,28 +139,51 @@ namespace SupportTool.Tests
             }
         }
 
-        [Fact]
-        public void SaveFile_WritesTheReportToTheChosenFile()
+        /// <summary>
+        /// Saves "the report" to path and returns the captions of the message boxes it shows.
+        /// </summary>
+        private List<string> SaveFile(string path)
         {
-            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".txt");
+            List<string> boxes = new List<string>();
             ShowForm();
             Find<TextBox>("tbDisplayInfo").Text = "the report";
-            // Under Mono the Save dialog is a form of its own: type the file name and press Save.
+            // Under Mono the Save dialog and a message box are forms of their own: type the file
+            // name and press Save, then close any message box.
             System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 100 };
             timer.Tick += (sender, e) =>
             {
-                Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f != _form);
+                Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f != _form && f.Visible);
                 if (dialog == null)
                     return;
-                timer.Stop();
+                if (dialog.Text == _form.Text)
+                {
+                    boxes.Add(dialog.Text);
+                    dialog.Close();
+                    return;
+                }
                 dialog.Controls.OfType<ComboBox>().Where(c => c.GetType() == typeof(ComboBox)).OrderBy(c => c.Top).First().Text = path;
                 ((Button)dialog.AcceptButton).PerformClick();
             };
             timer.Start();
             Find<Button>("bSave").PerformClick();
+            timer.Stop();
+            return boxes;
+        }
+
+        [Fact]
+        public void SaveFile_WritesTheReportToTheChosenFile()
+        {
+            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".txt");
+            Assert.Empty(SaveFile(path));
 
             Assert.Equal("the report", File.ReadAllText(path));
             File.Delete(path);
+        }
+
+        [Fact]
+        public void SaveFile_WhereNothingCanBeWritten_SaysSo()
+        {
+            Assert.Equal(new[] { "Support Tool" }, SaveFile("/proc/report.txt"));
         }
 
         [Fact]
