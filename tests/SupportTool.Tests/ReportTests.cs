@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -140,11 +139,11 @@ namespace SupportTool.Tests
         }
 
         /// <summary>
-        /// Saves "the report" to path and returns the captions of the message boxes it shows.
+        /// Saves "the report" to path and returns how many message boxes it shows.
         /// </summary>
-        private List<string> SaveFile(string path)
+        private int SaveFile(string path)
         {
-            List<string> boxes = new List<string>();
+            int boxes = 0;
             ShowForm();
             Find<TextBox>("tbDisplayInfo").Text = "the report";
             // Under Mono the Save dialog and a message box are forms of their own: type the file
@@ -157,7 +156,7 @@ namespace SupportTool.Tests
                     return;
                 if (dialog.Text == _form.Text)
                 {
-                    boxes.Add(dialog.Text);
+                    boxes++;
                     dialog.Close();
                     return;
                 }
@@ -174,7 +173,7 @@ namespace SupportTool.Tests
         public void SaveFile_WritesTheReportToTheChosenFile()
         {
             string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".txt");
-            Assert.Empty(SaveFile(path));
+            Assert.Equal(0, SaveFile(path));
 
             Assert.Equal("the report", File.ReadAllText(path));
             File.Delete(path);
@@ -183,7 +182,7 @@ namespace SupportTool.Tests
         [Fact]
         public void SaveFile_WhereNothingCanBeWritten_SaysSo()
         {
-            Assert.Equal(new[] { "Support Tool" }, SaveFile("/proc/report.txt"));
+            Assert.Equal(1, SaveFile("/proc/report.txt"));
         }
 
         [Fact]
