@@ -449,8 +449,8 @@ namespace SupportTool
             this.bSave.Enabled = false;
 
             IncrementProgress(5);
-            WindowsPrincipal pricipal = new WindowsPrincipal(WindowsIdentity.GetCurrent());
-            bool hasAdministrativeRight = pricipal.IsInRole(WindowsBuiltInRole.Administrator);
+            WindowsPrincipal principal = new WindowsPrincipal(WindowsIdentity.GetCurrent());
+            bool hasAdministrativeRight = principal.IsInRole(WindowsBuiltInRole.Administrator);
 
             InsertContactInfo();
             IncrementProgress(20);
@@ -751,7 +751,7 @@ namespace SupportTool
                 bGather.Text = rm.GetString("VIEW_INFO");
 
                 //SAVE_FILE
-                bSave .Text = rm.GetString("SAVE_FILE");
+                bSave.Text = rm.GetString("SAVE_FILE");
 
                 this.Text = rm.GetString("WINDOW_TITLE");
 
