@@ -116,7 +116,7 @@ namespace SupportTool
             {
                 try
                 {
-                    tbDisplayInfo.AppendText(msg);
+                    tbDisplayInfo.AppendText(msg.ToString());
                 }
                 catch (ArgumentOutOfRangeException e)
                 {
@@ -574,7 +574,7 @@ namespace SupportTool
                     lvItem = new ListViewItem(queue.Name);
                     // The port column holds the extracted IP when one is present, otherwise the
                     // raw port name; isUSB later decides the transport from this text.
-                    lvItem.SubItems.Add(grepIPA(queue.QueuePort.Name.ToString()));
+                    lvItem.SubItems.Add(grepIPA(queue.QueuePort.Name));
                     lvPrinters.Items.Add(lvItem);
                 }
             }//for
@@ -610,9 +610,8 @@ namespace SupportTool
 
             string srcFile1 = _appPath + _EWS1;
             string srcFile2 = _appPath + _EWS2;
-            string csp = _cspTwoPhaseServiceAccess;
             // The csp setting is a format string; {0} receives the current port name.
-            string cspStr = String.Format(csp, _portName);
+            string cspStr = String.Format(_cspTwoPhaseServiceAccess, _portName);
 
             string source1 = "";
             string source2 = "";
@@ -676,12 +675,11 @@ namespace SupportTool
         {
             Match matchResult;
 
-            string xmlString = port;
             string regexPattern = @"\d{1,3}\.\d{1,3}\.\d{1,3}\.\d{1,3}";
 
             Regex NumberSearch = new Regex(regexPattern);
 
-            matchResult = NumberSearch.Match(xmlString);
+            matchResult = NumberSearch.Match(port);
             if (matchResult.Success)
             {
                 Console.WriteLine(matchResult.Captures[0]);
@@ -702,10 +700,8 @@ namespace SupportTool
             {
                 if ((lvPrinters.SelectedItems.Count > 0))
                 {
-                    ListViewItem.ListViewSubItem tmpPrinterName = lvPrinters.SelectedItems[0].SubItems[0];
-                    ListViewItem.ListViewSubItem tmpPortName = lvPrinters.SelectedItems[0].SubItems[1];
-                    _portName = tmpPortName.Text;
-                    _printerName = tmpPrinterName.Text;
+                    _portName = lvPrinters.SelectedItems[0].SubItems[1].Text;
+                    _printerName = lvPrinters.SelectedItems[0].SubItems[0].Text;
                     return;
                 }
             }
