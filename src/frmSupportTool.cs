@@ -307,7 +307,7 @@ namespace SupportTool
 
             // Settings apply only when all nine values come back; otherwise every field keeps its
             // default. The indexes below assume values arrive in tagNames order.
-            if (tagValues.Count == 9)
+            if (tagValues.Count == tagNames.Count)
             {
 
                 _USBEventLogURL = tagValues[0];
@@ -696,9 +696,9 @@ namespace SupportTool
 
         private void ProcessSelected()
         {
-            if ((lvPrinters.Items.Count > 0))
+            if (lvPrinters.Items.Count > 0)
             {
-                if ((lvPrinters.SelectedItems.Count > 0))
+                if (lvPrinters.SelectedItems.Count > 0)
                 {
                     _portName = lvPrinters.SelectedItems[0].SubItems[1].Text;
                     _printerName = lvPrinters.SelectedItems[0].SubItems[0].Text;
